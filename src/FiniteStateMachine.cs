@@ -1,0 +1,33 @@
+public abstract class FSMState<T>
+{
+    public abstract void enter(T entity);
+    public abstract void exit(T entity);
+}
+
+public class FiniteStateMachine<T>
+{
+    private T m_Owner;
+    private FSMState<T> m_CurrentState;
+
+    public void init()
+    {
+        m_CurrentState = null;
+    }
+
+    public void configure(T owner, FSMState<T> initialState)
+    {
+        m_Owner = owner;
+        changeState(initialState);
+    }
+
+    /// <summary>
+    /// The old state always exits before the new one enters. A null on either side skips that call.
+    /// </summary>
+    public void changeState(FSMState<T> newState)
+    {
+        if (m_CurrentState != null) m_CurrentState.exit(m_Owner);
+        m_CurrentState = newState;
+        if (m_CurrentState != null) m_CurrentState.enter(m_Owner);
+
+    }
+}
