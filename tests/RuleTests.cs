@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Play;
+
+/// <summary>
+/// What each ritual does to the monks once the order reaches them.
+/// </summary>
+public class RitualTests
+{
+    [Fact]
+    public void SortingEndsWithEveryMonkStoppedInItsColoursQuadrant()
+    {
+        Round();
+        Run("button Sorting", "wait 25");
+        foreach (Monk monk in Monks.Where(m => m != Infiltrator))
+        {
+            Vector3 centre = GameMgr.instance.GetQuadrantCenterByColor(monk.color);
+            Assert.InRange(monk.transform.position.x, centre.x - 5.1f, centre.x + 5.1f);
+            Assert.InRange(monk.transform.position.y, centre.y - 3.1f, centre.y + 3.1f);
+            Assert.Equal("idle", State(monk));
+        }
+    }
+
+    [Fact]
+    public void MarchingAlternatesAWalkInOneDirectionAndAStop()
+    {
+        Round();
+        Run("button Marching", "wait 3");
+        Monk monk = GameObject.Find("Monk #1").GetComponent<Monk>();
+        List<string> states = new List<string>();
+        for (int i = 0; i < 60; i++)
+        {
+            Run("wait 0.1");
+            states.Add(State(monk));
+        }
+        Assert.Contains("idle", states);
+        Assert.Contains(states, s => s.EndsWith("Walking"));
+        Assert.True(states.Zip(states.Skip(1)).Count(p => p.First != p.Second) >= 2);
+    }
+
+    [Fact]
+    public void WhirlingCirclesTheCentreOfTheQuadrantInItsSense()
+    {
+        Round();
+        Run("button Whirling", "wait 3");
+        Monk monk = GameObject.Find("Monk #1").GetComponent<Monk>();
+        Vector3 pivot = GameMgr.instance.GetQuadrantCenterByPosition(monk.transform.position);
+        bool clockwise = GameMgr.instance.GetWhirlSense(monk.transform.position);
+        double turned = 0;
+        double angle = Angle(monk, pivot);
+        for (int i = 0; i < 600; i++)
+        {
+            Run("wait 0.05");
+            double next = Angle(monk, pivot);
+            turned += Math.IEEERemainder(next - angle, 2 * Math.PI);
+            angle = next;
+        }
+        Assert.True(clockwise ? turned < -2 * Math.PI : turned > 2 * Math.PI, "turned " + turned);
+    }
+
+    private static double Angle(Monk monk, Vector3 pivot)
+    {
+        return Math.Atan2(monk.transform.position.y - pivot.y, monk.transform.position.x - pivot.x);
+    }
+
+    [Theory]
+    [InlineData("Kneel", "genuflection")]
+    [InlineData("Torch", "searching")]
+    public void PrayersStopTheMonksAndPlayTheirAnimationAfterADelay(string button, string prayer)
+    {
+        Round();
+        Run("button Marching", "wait 10", "button " + button, "wait 3");
+        Monk[] monks = Monks.Where(m => m != Infiltrator).ToArray();
+        Assert.Contains(monks, m => State(m) != prayer);
+        Run("wait 0.6");
+        Vector3[] kneeling = monks.Select(m => m.transform.position).ToArray();
+        Run("wait 1");
+        Assert.All(monks, m => Assert.Equal(prayer, State(m)));
+        Assert.Equal(kneeling, monks.Select(m => m.transform.position));
+    }
+
+    [Fact]
+    public void HoldingTOrGReissuesThePrayersToTheMonksButNotToTheInfiltrator()
+    {
+        Round();
+        Run("key T 1");
+        Assert.All(Monks.Where(m => m != Infiltrator), m => Assert.Equal("genuflection", State(m)));
+        Run("key G 1");
+        Assert.All(Monks.Where(m => m != Infiltrator), m => Assert.Equal("searching", State(m)));
+        Assert.DoesNotContain(Infiltrator.GetComponents<Ritual>(), r => r.enabled);
+    }
+}
+
+/// <summary>
+/// The rules that the jobs rest on.
+/// </summary>
+public class RuleTests
+{
+    private class Step : FSMState<List<string>>
+    {
+        public override void enter(List<string> log)
+        {
+            log.Add("enter " + GetHashCode());
+        }
+
+        public override void exit(List<string> log)
+        {
+            log.Add("exit " + GetHashCode());
+        }
+    }
+
+    [Fact]
+    public void StateMachineExitsTheOldStateBeforeEnteringTheNew()
+    {
+        List<string> log = new List<string>();
+        Step first = new Step();
+        Step second = new Step();
+        FiniteStateMachine<List<string>> machine = new FiniteStateMachine<List<string>>();
+        machine.configure(log, first);
+        machine.changeState(second);
+        Assert.Equal(new[] { "enter " + first.GetHashCode(), "exit " + first.GetHashCode(), "enter " + second.GetHashCode() }, log);
+    }
+
+    [Fact]
+    public void ShuffledColoursStayAPermutationThatTheQuadrantsFollow()
+    {
+        Load();
+        GameMgr game = GameMgr.instance;
+        HashSet<string> mappings = new HashSet<string>();
+        for (int shuffle = 0; shuffle < 5; shuffle++)
+        {
+            game.sendActionOne();
+            mappings.Add(string.Join(",", game.colArray));
+            Assert.Equal(new[] { 0, 1, 2, 3 }, game.colArray.OrderBy(c => c));
+            for (int quadrant = 0; quadrant < 4; quadrant++)
+            {
+                Assert.Equal(game.quadrantsCenters[quadrant], game.GetQuadrantCenterByColor(game.colArray[quadrant]));
+                Assert.Equal(quadrant == 0 || quadrant == 3, game.GetWhirlSense(game.colArray[quadrant]));
+            }
+        }
+        Assert.True(mappings.Count > 1);
+        Assert.Equal(Vector3.zero, game.GetQuadrantCenterByColor(4));
+    }
+
+    [Fact]
+    public void PositionsTakeTheNearestQuadrantCentreAndTheLowerIndexOnATie()
+    {
+        Load();
+        GameMgr game = GameMgr.instance;
+        Assert.Equal(new Vector3(-5, -3, 0), game.GetQuadrantCenterByPosition(new Vector2(-9, -1)));
+        Assert.Equal(new Vector3(5, 3, 0), game.GetQuadrantCenterByPosition(Vector2.zero));
+        Assert.Equal(new Vector3(5, -3, 0), game.GetQuadrantCenterByPosition(new Vector2(0, -3)));
+        Assert.Equal(new[] { true, false, false, true },
+            new[] { new Vector3(4, 2, 0), new Vector3(-4, 2, 0), new Vector3(4, -2, 0), new Vector3(-4, -2, 0) }.Select(game.GetWhirlSense));
+    }
+
+    [Fact]
+    public void BarMeetsAFallingTargetAtOnceAndNeverFallsBelowZero()
+    {
+        Round();
+        Click("right", GameObject.Find("Monk #1").transform);
+        Assert.Equal(0.05f, Bar, 0.0015f);
+        Run("wait 2");
+        for (int frame = 0; frame < 4; frame++)
+        {
+            Run("wait 0.02");
+            Assert.InRange(Bar, 0f, 0.005f);
+        }
+    }
+
+    [Fact]
+    public void RitualSwitchLeavesExactlyOneRitualOnAndADisabledNpcIgnoresIt()
+    {
+        Round();
+        NPC monk = GameObject.Find("Monk #1").GetComponent<NPC>();
+        monk.doActionOne();
+        monk.doActionThree();
+        Assert.Equal(typeof(WhirlingRitual), monk.GetComponents<Ritual>().Single(r => r.enabled).GetType());
+        Infiltrator.GetComponent<NPC>().doActionOne();
+        Assert.DoesNotContain(Infiltrator.GetComponents<Ritual>(), r => r.enabled);
+    }
+}
