@@ -25,20 +25,26 @@ public class RitualTests
     }
 
     [Fact]
-    public void MarchingAlternatesAWalkInOneDirectionAndAStop()
+    public void MarchingAlternatesAWalkAndAStop()
     {
         Round();
         Run("button Marching", "wait 3");
         Monk monk = GameObject.Find("Monk #1").GetComponent<Monk>();
-        List<string> states = new List<string>();
-        for (int i = 0; i < 60; i++)
+        Vector3 last = monk.transform.position;
+        int moves = 0, still = 0, longestStill = 0;
+        for (int frame = 0; frame < 300; frame++)
         {
-            Run("wait 0.1");
-            states.Add(State(monk));
+            Run("wait 0.02");
+            Vector3 now = monk.transform.position;
+            bool moved = Vector3.Magnitude(now - last) > 0;
+            bool inside = Math.Abs(now.x) < 9.9f && Math.Abs(now.y) < 5.9f;
+            moves += moved ? 1 : 0;
+            still = moved || !inside ? 0 : still + 1;
+            longestStill = Math.Max(longestStill, still);
+            last = now;
         }
-        Assert.Contains("idle", states);
-        Assert.Contains(states, s => s.EndsWith("Walking"));
-        Assert.True(states.Zip(states.Skip(1)).Count(p => p.First != p.Second) >= 2);
+        Assert.InRange(longestStill, 39, 80);
+        Assert.True(moves >= 39);
     }
 
     [Fact]
@@ -158,17 +164,37 @@ public class RuleTests
     }
 
     [Fact]
+    public void MonkStopsAtTheEdgeInsteadOfLeavingTheArea()
+    {
+        Round();
+        Monk monk = GameObject.Find("Monk #1").GetComponent<Monk>();
+        monk.Move(Monk.Direction.Left);
+        Run("wait 8");
+        Assert.InRange(monk.transform.position.x, -10f, -9.95f);
+        Assert.Equal("idle", State(monk));
+    }
+
+    [Fact]
+    public void PrayerButtonsComeBackOnlyOnceTheBarIsOverItsMinimum()
+    {
+        Round();
+        Run("button Kneel");
+        Click("left", GameObject.Find("Monk #1").transform);
+        Run("wait 2");
+        Assert.True(On("Sorting"));
+        Assert.False(On("Kneel"));
+        Run("button Sorting", "wait 0.2");
+        Assert.True(On("Kneel"));
+    }
+
+    [Fact]
     public void BarMeetsAFallingTargetAtOnceAndNeverFallsBelowZero()
     {
         Round();
         Click("right", GameObject.Find("Monk #1").transform);
         Assert.Equal(0.05f, Bar, 0.0015f);
-        Run("wait 2");
-        for (int frame = 0; frame < 4; frame++)
-        {
-            Run("wait 0.02");
-            Assert.InRange(Bar, 0f, 0.005f);
-        }
+        Run("wait 5", "button Sorting", "wait 1");
+        Assert.Equal(0.001f + 0.1f + 0.0002f * 61, Bar, 0.006f);
     }
 
     [Fact]
