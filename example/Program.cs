@@ -38,7 +38,7 @@ public static class Host
                     Engine.Step();
                     return "";
                 case "key" when words.Length == 3:
-                    if (!Enum.TryParse(words[1], true, out KeyCode key) || key == KeyCode.None)
+                    if (!Enum.TryParse(words[1], true, out KeyCode key))
                     {
                         return "unknown key " + words[1] + "\n";
                     }

@@ -16,7 +16,7 @@ namespace UnityEngine
         internal static readonly List<Object> doomed = new List<Object>();
         private static readonly List<Routine> routines = new List<Routine>();
 
-        public static int frame { get; private set; }
+        internal static int frame { get; private set; }
 
         /// <summary>
         /// Loads a scene built beforehand: its objects wake in the order of the roots.
@@ -202,7 +202,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, A, D, G, I, S, T, W, X, Z, Mouse0, Mouse1
+        A, D, G, I, S, T, W, X, Z, Mouse0, Mouse1
     }
 
     /// <summary>
