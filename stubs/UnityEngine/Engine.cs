@@ -76,7 +76,7 @@ namespace UnityEngine
         {
             frame++;
             Input.BeginFrame();
-            foreach (MonoBehaviour behaviour in Running().Where(b => !b.started))
+            foreach (MonoBehaviour behaviour in Running<MonoBehaviour>().Where(b => !b.started))
             {
                 if (behaviour.running)
                 {
@@ -84,7 +84,7 @@ namespace UnityEngine
                     behaviour.Send("Start");
                 }
             }
-            foreach (MonoBehaviour behaviour in Running().Where(b => b.started))
+            foreach (MonoBehaviour behaviour in Running<MonoBehaviour>().Where(b => b.started))
             {
                 if (behaviour.running)
                 {
@@ -111,11 +111,6 @@ namespace UnityEngine
         internal static IEnumerable<T> Running<T>() where T : Component
         {
             return objects.Where(o => o.running).SelectMany(o => o.GetComponents<T>()).ToArray();
-        }
-
-        private static IEnumerable<MonoBehaviour> Running()
-        {
-            return Running<MonoBehaviour>().Where(b => b.running).ToArray();
         }
 
         private static void Kill(Object obj)
