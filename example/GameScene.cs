@@ -112,7 +112,11 @@ public static class GameScene
         string[] music = { "Intro Music", "Scene Music", "Outro Music Good", "Outro Music Evil" };
         foreach (string source in music.Concat(Enum.GetNames(typeof(SoundManager.Sfx)).Select(sfx => sfx + " (1)")))
         {
-            Make(source, sound).AddComponent<AudioSource>().enabled = false;
+            // Missing sounds: the music loops, and every effect is a blank clip of one second.
+            AudioSource audioSource = Make(source, sound).AddComponent<AudioSource>();
+            audioSource.loop = music.Contains(source);
+            audioSource.clipLength = 1;
+            audioSource.enabled = false;
         }
 
         GameObject camera = Make("Main Camera", null);

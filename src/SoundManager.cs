@@ -116,9 +116,9 @@ public class SoundManager : MonoBehaviour
         {
             if (audioSource.gameObject.name == sfxName)
             {
-                // Only enabling is done here; an already enabled source is not played again by
-                // this call.
+                // Play restarts a source that is already enabled, e.g. after it played once.
                 audioSource.enabled = true;
+                audioSource.Play();
             }
         }
     }

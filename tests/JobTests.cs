@@ -224,5 +224,9 @@ public class JobTests
         Run("key I 0.1");
         Assert.True(Playing("Scene Music"));
         Assert.False(Playing("Intro Music"));
+
+        // An effect plays again when it is requested after it has played once.
+        Run("button Play", "button Kneel", "wait 2", "button Kneel");
+        Assert.True(Playing("sfx_ordine_inginocchiamento (1)"));
     }
 }

@@ -146,11 +146,22 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Plays nothing: a source counts as playing while it is enabled on an active object.
+    /// Plays nothing: a source counts as playing while it is enabled on an active object, from the
+    /// frame that enables it or calls Play, for good when it loops and else for clipLength seconds.
     /// </summary>
     public class AudioSource : Behaviour
     {
-        public bool isPlaying => enabled && gameObject.activeInHierarchy;
+        public bool loop;
+        public float clipLength;
+        private int started;
+
+        public bool isPlaying => enabled && gameObject.activeInHierarchy
+            && (loop || Engine.frame - started < clipLength * Engine.framesPerSecond);
+
+        public void Play()
+        {
+            started = Engine.frame;
+        }
     }
 }
 

@@ -284,6 +284,10 @@ namespace UnityEngine
             get { return isEnabled; }
             set
             {
+                if (value && !isEnabled)
+                {
+                    (this as AudioSource)?.Play();
+                }
                 isEnabled = value;
                 (this as MonoBehaviour)?.Sync();
             }
