@@ -30,8 +30,7 @@ public class Accusation : MonoBehaviour {
                     {
                         firstAccusation = false;
                         PC pc = hit.collider.gameObject.GetComponent<PC>();
-                        GameObject Monks = GameObject.Find("Temple");
-                        Monk[] all = Monks.GetComponentsInChildren<Monk>();
+                        Monk[] all = GameObject.Find("Temple").GetComponentsInChildren<Monk>();
                         // The monk with an enabled PC is the player-controlled one, so this branch
                         // ends the round with player 2 winning.
                         if (pc.enabled == true)
@@ -69,8 +68,7 @@ public class Accusation : MonoBehaviour {
                             StartCoroutine(GameMgr.instance.setTemporaryMessage(monkInnocent));
                             SoundManager.PlaySfx(SoundManager.Sfx.sfx_error);
                             GameMgr.instance.WrongAccusation();
-                            NPC monk = hit.collider.gameObject.GetComponent<NPC>();
-                            monk.gameObject.SetActive(false);
+                            hit.collider.gameObject.SetActive(false);
                         }
                         // Returning skips the suspicion branch when both keys go down in the same
                         // frame. A refused accusation falls through to that branch instead.
@@ -80,9 +78,8 @@ public class Accusation : MonoBehaviour {
 
                 if (clickSuspicion)
                 {
-                    GameObject monkMarker = hit.collider.gameObject;
                     // Passing true also finds the marker while its object is inactive.
-                    SuspicionMarker marker = monkMarker.GetComponentInChildren<SuspicionMarker>(true);
+                    SuspicionMarker marker = hit.collider.gameObject.GetComponentInChildren<SuspicionMarker>(true);
                     marker.enabled = true;
                     GameMgr.instance.Suspect();
                 }

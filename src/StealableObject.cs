@@ -27,15 +27,13 @@ public class StealableObject : MonoBehaviour
         yield return new WaitForSeconds(1);
         GameMgr.instance.stealObject(this);
         // An empty registry never counts as a win.
-        if (GameMgr.instance.stealables.Count != 0 && System.Array.TrueForAll(GameMgr.instance.stealables.ToArray(), (value) => value.stolen == true))
+        if (GameMgr.instance.stealables.Count != 0 && GameMgr.instance.stealables.TrueForAll((value) => value.stolen == true))
         {
             GameMgr.instance.toWin("player1Win");
         }
         else
         {
-            GameObject temple;
-            temple = GameObject.Find("Temple");
-            Monk[] monks = temple.GetComponentsInChildren<Monk>();
+            Monk[] monks = GameObject.Find("Temple").GetComponentsInChildren<Monk>();
             Vector3 stealPos = other.transform.position;
             // Orders monks nearest first to the thief's collider, so the first culpritsPerTheft
             // become suspects.
