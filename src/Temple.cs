@@ -63,7 +63,7 @@ public class Temple : MonoBehaviour
         if (!player)
         {
             // Only the player keeps physics; other monks lose their Rigidbody2D.
-            Destroy(monk.gameObject.GetComponent<Rigidbody2D>());
+            Destroy(monk.GetComponent<Rigidbody2D>());
         }
         monk.GetComponent<Monk>().color = color;
         monk.SetActive(true);

@@ -65,8 +65,6 @@ namespace UnityEngine
 
         public Transform transform { get; }
 
-        public GameObject gameObject => this;
-
         public GameObject(string name)
         {
             this.name = name;
