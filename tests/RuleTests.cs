@@ -101,7 +101,7 @@ public class RitualTests
 }
 
 /// <summary>
-/// The rules that the jobs rest on.
+/// The rules that the game rests on.
 /// </summary>
 public class RuleTests
 {

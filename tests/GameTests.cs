@@ -5,9 +5,9 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// One test for each job of the game, played through the start's commands.
+/// One test for each thing the game does, played through the start's commands.
 /// </summary>
-public class JobTests
+public class GameTests
 {
     [Fact]
     public void MenusCreditsTutorialAndPlay()
